@@ -17,7 +17,7 @@ internal static class AutoReloadPatch
     // first time each weapon was seen empty; non-net-synced, client-side only
     private static readonly Dictionary<int, float> emptySince = new();
 
-    internal static void Apply(Harmony h)
+    internal static void Apply(Harmony harmony)
     {
         foreach (var type in new[] { typeof(Gun), typeof(Shotgun), typeof(LargeRaycastGun), typeof(RepulsiveGun) })
         {
@@ -27,7 +27,7 @@ internal static class AutoReloadPatch
 
             reloadMethods[type] = reload;
             fireTimers[type] = type.GetField("fireTimer", Any);
-            h.Patch(update, postfix: new HarmonyMethod(typeof(AutoReloadPatch), nameof(Postfix)));
+            harmony.Patch(update, postfix: new HarmonyMethod(typeof(AutoReloadPatch), nameof(Postfix)));
         }
         Plugin.Log.LogInfo("Hooked " + reloadMethods.Count + " weapon types.");
     }
