@@ -42,7 +42,7 @@ internal static class AutoReloadPatch
             if (!weapon.IsOwner) return;
             if (!weapon.inRightHand && !weapon.inLeftHand) return;
             if (weapon.gameObject.layer == 7) return;
-            if (PauseManager.Instance != null && PauseManager.Instance.pause) return; // not paused
+            if (PauseManager.Instance != null && PauseManager.Instance.pause) return; // paused
             if (!weapon.reloadWeapon || weapon.isReloading) return;
             if (weapon.sync___get_value_currentAmmo() <= 0) return;       // nothing left in the reserve
 
